@@ -109,9 +109,9 @@ namespace GameLib.ClassFiles
 
         public void Draw(SpriteBatch spriteBatch)
         {
-            // With BackToFront sorting, a higher layer draws behind. The 0.01 background sits in
-            // front of layer 0 and behind the 0.4+ objects.
-            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.NonPremultiplied, SamplerState.LinearClamp, null, null);
+            // With FrontToBack sorting, a higher layer draws in front. The 0.01 background sits
+            // behind the 0.4+ objects, and the end screens at 1 over everything.
+            spriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.NonPremultiplied, SamplerState.LinearClamp, null, null);
 
             background.Draw(spriteBatch); 
 
