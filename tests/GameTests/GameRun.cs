@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
@@ -48,28 +49,48 @@ namespace GameTests
 
         public readonly Game1 Game;
         readonly List<Keys> keys = new List<Keys>();
+        readonly SpriteBatch spriteBatch;
 
         GameRun(Game1 game)
         {
             Game = game;
             typeof(Keyboard).GetMethod("SetKeys", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { keys });
             Game.RunOneFrame();
+            Stuff.rand = new Random(7);
+            spriteBatch = new SpriteBatch(Game.GraphicsDevice);
         }
 
         public MainMenu Menu => Game.mainMenu;
 
+        public static BossShip Boss => MainScene.gameObjects.OfType<BossShip>().Single();
+
+        public static Player Hero => MainScene.gameObjects.OfType<Player>().Single();
+
+        public static List<Bullet> Bullets(bool evil) => MainScene.gameObjects.OfType<Bullet>().Where(b => b.evil == evil).ToList();
+
+        /// <summary>
+        /// Frames of 1/60 second, updated, drawn and presented as Game1 does, without waiting for
+        /// the clock. Presenting also lets the renderer finish each frame before the game is
+        /// disposed.
+        /// </summary>
         public void Frames(int count)
         {
             for (int i = 0; i < count; i++)
-                Game.RunOneFrame();
+            {
+                Menu.Update(1 / 60f);
+                Menu.Draw(spriteBatch);
+                Game.GraphicsDevice.Present();
+            }
         }
+
+        public void Wait(float seconds) => Frames((int)Math.Round(seconds * 60));
 
         public void Hold(Keys key) => keys.Add(key);
 
         public void Release(Keys key) => keys.Remove(key);
 
         /// <summary>
-        /// Down for one frame and up the next, as the menu reads taps on release.
+        /// Down for one frame and up the next, as taps are read on release.
         /// </summary>
         public void Tap(params Keys[] taps)
         {
@@ -89,7 +110,6 @@ namespace GameTests
         {
             var device = Game.GraphicsDevice;
             using (var target = new RenderTarget2D(device, Stuff.resolution.X, Stuff.resolution.Y))
-            using (var spriteBatch = new SpriteBatch(device))
             {
                 device.SetRenderTarget(target);
                 device.Clear(Color.Black);
@@ -101,6 +121,6 @@ namespace GameTests
             }
         }
 
-        public Color Pixel(Vector2 at) => Screen()[(int)at.Y * Stuff.resolution.X + (int)at.X];
+        public Color Pixel(float x, float y) => Screen()[(int)y * Stuff.resolution.X + (int)x];
     }
 }
