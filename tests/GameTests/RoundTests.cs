@@ -149,6 +149,7 @@ namespace GameTests
                 run.Tap(Keys.Enter);
                 run.Wait(1);
                 var parts = MainScene.gameObjects.OfType<BossShipComponent>().ToList();
+                // The config's first mirrored body part: its side's chain hangs from it.
                 var part = parts[1];
                 var side = parts.Where(p => p.owner != null && (p.owner == part || p.owner.owner == part || p == part)).ToList();
 
