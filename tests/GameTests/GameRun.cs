@@ -121,6 +121,8 @@ namespace GameTests
             }
         }
 
-        public Color Pixel(float x, float y) => Screen()[(int)y * Stuff.resolution.X + (int)x];
+        public static Color At(Color[] screen, float x, float y) => screen[(int)y * Stuff.resolution.X + (int)x];
+
+        public Color Pixel(float x, float y) => At(Screen(), x, y);
     }
 }

@@ -15,12 +15,14 @@ namespace GameTests
         // reaches x 914.
         static float ButtonY(int index) => 180 + 126 * index;
 
-        static Color Button(GameRun run, int index) => run.Pixel(1024, ButtonY(index));
+        static Color Button(Color[] screen, int index) => GameRun.At(screen, 1024, ButtonY(index));
+
+        static Color Button(GameRun run, int index) => Button(run.Screen(), index);
 
         static int SelectedButton(GameRun run)
         {
             var screen = run.Screen();
-            return Enumerable.Range(0, 4).Single(i => new[] { buttonColor, onColor, offColor }.Contains(screen[(int)ButtonY(i) * 1280 + 914]));
+            return Enumerable.Range(0, 4).Single(i => new[] { buttonColor, onColor, offColor }.Contains(GameRun.At(screen, 914, ButtonY(i))));
         }
 
         [Fact]
@@ -34,9 +36,9 @@ namespace GameTests
 
                 run.Wait(0.2f);
                 var before = run.Screen();
-                Assert.Equal(Color.White, run.Pixel(213, 360));
-                Assert.Equal(Color.White, run.Pixel(128, 612));
-                Assert.Equal(new[] { buttonColor, onColor, onColor, buttonColor }, Enumerable.Range(0, 4).Select(i => Button(run, i)));
+                Assert.Equal(Color.White, GameRun.At(before, 213, 360));
+                Assert.Equal(Color.White, GameRun.At(before, 128, 612));
+                Assert.Equal(new[] { buttonColor, onColor, onColor, buttonColor }, Enumerable.Range(0, 4).Select(i => Button(before, i)));
 
                 // The stars drift.
                 run.Wait(1);
@@ -143,7 +145,7 @@ namespace GameTests
                 int Darkest()
                 {
                     var screen = run.Screen();
-                    return Enumerable.Range(640, 30).SelectMany(y => Enumerable.Range(560, 150).Select(x => screen[y * 1280 + x])).Min(c => c.R + c.G + c.B);
+                    return Enumerable.Range(640, 30).SelectMany(y => Enumerable.Range(560, 150).Select(x => GameRun.At(screen, x, y))).Min(c => c.R + c.G + c.B);
                 }
                 var messages = (System.Collections.IList)typeof(TextDrawer).GetField("messages", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
 
