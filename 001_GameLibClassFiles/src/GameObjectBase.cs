@@ -155,7 +155,7 @@ namespace GameLib.ClassFiles
         {
             if (damageRed > 0)
             {
-                damageRed -= elaps * 2.0f;
+                damageRed = Math.Max(0, damageRed - elaps * 2.0f);
                 sprite.color.R = 255;
                 sprite.color.G = (byte)(255 * (1.0f - damageRed));
                 sprite.color.B = (byte)(255 * (1.0f - damageRed));

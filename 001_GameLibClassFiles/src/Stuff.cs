@@ -47,8 +47,8 @@ namespace GameLib.ClassFiles
         }
 
         /// <summary>
-        /// Plays only for on-screen positions. Pitch is random in [-0.7, 0.7). Pan is X divided by
-        /// width, so x=640 gives 0.5, and the value stays in 0..1 and never goes left of centre.
+        /// Plays only for on-screen positions. Pitch is random in [-0.7, 0.7). Pan maps X across the
+        /// width to -1..1, so x=640 gives 0, the centre.
         /// </summary>
         public static void PlaySFX(int index, Vector2 position)
         {
@@ -56,7 +56,7 @@ namespace GameLib.ClassFiles
             {
                 float r = (float)rand.Next(-700, 700);
                 r /= 1000.0f;
-                float p = position.X / resolution.X;
+                float p = position.X / resolution.X * 2.0f - 1.0f;
 
                 sfx[index].Play(volume * 0.6f, r, p);
             }
