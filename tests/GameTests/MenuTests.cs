@@ -9,7 +9,7 @@ namespace GameTests
 {
     public class MenuTests
     {
-        static readonly Color buttonColor = new Color(87, 66, 93), onColor = new Color(87, 106, 93), offColor = new Color(127, 66, 93);
+        internal static readonly Color buttonColor = new Color(87, 66, 93), onColor = new Color(87, 106, 93), offColor = new Color(127, 66, 93);
 
         // The buttons stand at x 1024 from y 180 down, 126 apart; only the selected one, grown,
         // reaches x 914.
@@ -17,7 +17,7 @@ namespace GameTests
 
         static Color Button(Color[] screen, int index) => GameRun.At(screen, 1024, ButtonY(index));
 
-        static Color Button(GameRun run, int index) => Button(run.Screen(), index);
+        internal static Color Button(GameRun run, int index) => Button(run.Screen(), index);
 
         static int SelectedButton(GameRun run)
         {

@@ -198,7 +198,7 @@ namespace GameTests
                 Assert.Equal(Color.White, run.Pixel(640, 360));
                 run.Tap(Keys.Escape);
                 run.Wait(0.2f);
-                Assert.Equal(new Color(87, 66, 93), run.Pixel(1024, 180));
+                Assert.Equal(MenuTests.buttonColor, MenuTests.Button(run, 0));
 
                 run.Tap(Keys.Enter);
                 Assert.False(Player.Dead);
@@ -209,7 +209,7 @@ namespace GameTests
                 Assert.Equal(Color.White, run.Pixel(640, 360));
                 run.Tap(Keys.Escape);
                 run.Wait(0.2f);
-                Assert.Equal(new Color(87, 66, 93), run.Pixel(1024, 180));
+                Assert.Equal(MenuTests.buttonColor, MenuTests.Button(run, 0));
             });
         }
 
