@@ -125,8 +125,7 @@ namespace GameMenu
             for (int i = 0; i < logo.frames.Count; i++)
             {
                 Rectangle temp = logo.frames[i];
-                temp = new Rectangle(temp.X, temp.Y, temp.Width + 400, temp.Height);
-                logo.frames[i] = temp;
+                logo.frames[i] = new Rectangle(temp.X, temp.Y, temp.Width + 400, temp.Height);
             }
             logo.position = new Vector2(Stuff.resolution.X / 6, Stuff.resolution.Y * 0.5f);
             logo.scale = 1f;
@@ -284,12 +283,12 @@ namespace GameMenu
                         || input.KeyTap(Keys.Down) || input.KeyTap(Keys.S))
                     {
                         // Clamping stops the selection at the ends instead of wrapping.
-                        selectedButton = (int)MathHelper.Clamp(selectedButton + 1, 0, buttons.Count - 1);
+                        selectedButton = MathHelper.Clamp(selectedButton + 1, 0, buttons.Count - 1);
                     }
                     if (input.RTSUsed(new Vector2(0, -1)) || input.ButtonTap(Buttons.DPadUp)
                         || input.KeyTap(Keys.Up) || input.KeyTap(Keys.W))
                     {
-                        selectedButton = (int)MathHelper.Clamp(selectedButton - 1, 0, buttons.Count - 1);
+                        selectedButton = MathHelper.Clamp(selectedButton - 1, 0, buttons.Count - 1);
                     }
                     break;
                 case MenuState.Paused:

@@ -134,8 +134,8 @@ namespace GameLib.ClassFiles
             int lastParts = 0;
 
             // p1 and p2 are the current left and right parents; both start at the ship itself.
-            var p1 = this as BossShipComponent;
-            var p2 = this as BossShipComponent;
+            BossShipComponent p1 = this;
+            BossShipComponent p2 = this;
 
             // Each line raises the draw layer by 0.001, and the mirrored copy sits 0.0005 higher,
             // so later lines draw above earlier ones without ties.
@@ -209,8 +209,7 @@ namespace GameLib.ClassFiles
 
         void Controls()
         {
-            Vector2 v = Vector2.Zero;
-            v = input.LeftThumbStick();
+            Vector2 v = input.LeftThumbStick();
 
 
             if (input.KeyPress(Keys.Left))

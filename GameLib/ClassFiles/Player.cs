@@ -227,7 +227,7 @@ namespace GameLib.ClassFiles
 
                         //an on-screen powerup takes priority
 
-                        else if (!gameObjects[i].remove && (int)gameObjects[i].type == (int)ObjectType.PowerUp && Stuff.OnScreen(gameObjects[i].position))
+                        else if (!gameObjects[i].remove && gameObjects[i].type == ObjectType.PowerUp && Stuff.OnScreen(gameObjects[i].position))
                         {
                             // An on-screen power-up beats boss parts and ends the search at once.
                             enemiesIds.Clear();
@@ -238,7 +238,7 @@ namespace GameLib.ClassFiles
                     }
                     if (enemiesIds.Count > 0)
                     {
-                        target = (BossShipComponent)gameObjects[enemiesIds[Stuff.rand.Next(0, enemiesIds.Count)]];
+                        target = gameObjects[enemiesIds[Stuff.rand.Next(0, enemiesIds.Count)]];
                         // The hold height is picked between 50% and 90% of screen height.
                         targetY = Stuff.rand.Next((int)(Stuff.resolution.Y * 0.5f), (int)(Stuff.resolution.Y * 0.9f));
                     }

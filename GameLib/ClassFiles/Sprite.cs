@@ -30,7 +30,7 @@ namespace GameLib.ClassFiles
         {
             texture = Stuff.Content.Load<Texture2D>("Sprites\\" + assetName);
             source = new Rectangle(0, 0, 100, 100);
-            origin = new Vector2((float)(source.Width / 2.0f), (float)(source.Height / 2.0f));
+            origin = new Vector2(source.Width / 2.0f, source.Height / 2.0f);
             scale = 0.5f;
             layer = 0.5f;
             color = Color.White;
@@ -46,7 +46,7 @@ namespace GameLib.ClassFiles
         {
             int s = 100;
             source = new Rectangle(x * s, y * s, size, size);
-            origin = new Vector2((float)(source.Width / 2.0f), (float)(source.Height / 2.0f));
+            origin = new Vector2(source.Width / 2.0f, source.Height / 2.0f);
         }
 
         public void Draw(SpriteBatch spriteBatch)

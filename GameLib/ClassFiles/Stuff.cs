@@ -54,7 +54,7 @@ namespace GameLib.ClassFiles
         {
             if (OnScreen(position))
             {
-                float r = (float)rand.Next(-700, 700);
+                float r = rand.Next(-700, 700);
                 r /= 1000.0f;
                 float p = position.X / resolution.X * 2.0f - 1.0f;
 
@@ -153,8 +153,7 @@ namespace GameLib.ClassFiles
 
         public static Vector2 AngleToVector(float a)
         {
-            float b = (float)(Math.PI / 2);
-            return new Vector2((float)Math.Cos(a + b), (float)Math.Sin(a + b));
+            return new Vector2((float)Math.Cos(a + MathHelper.PiOver2), (float)Math.Sin(a + MathHelper.PiOver2));
         }
 
     }

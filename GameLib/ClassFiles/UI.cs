@@ -52,7 +52,7 @@ namespace GameLib.ClassFiles
 
         public override void Update(float elaps)
         {
-            float percentage = 0;
+            float percentage;
             if (owner != null)
                 percentage = owner.life / owner.maxLife;
             else
@@ -62,7 +62,7 @@ namespace GameLib.ClassFiles
             w = Stuff.Lerp(w, 200 * percentage, 0.1f);
             filling.source.Width = (int)w;
             // Colour runs from green at full health to red at empty.
-            filling.color = new Color((int)(byte)((1 - percentage) * 255), (int)(byte)(percentage * 255), 0);
+            filling.color = new Color((byte)((1 - percentage) * 255), (byte)(percentage * 255), 0);
 
             // Visibility drops by half the elapsed time, so a bar shown at full fades in two
             // seconds; Hurt and Health power-ups reset it to 1.
@@ -76,7 +76,7 @@ namespace GameLib.ClassFiles
         {
             if (visibility > 0)
             {
-                Vector2 p = Vector2.Zero;
+                Vector2 p;
                 if (owner != null)
                     p = owner.ActualPosition + new Vector2(0, -110 * owner.sprite.scale);
                 else
@@ -131,7 +131,7 @@ namespace GameLib.ClassFiles
             w = filling.source.Width;
             filling.scale = 0.3f;
             border.scale = 0.3f;
-            filling.rotation = (float)Math.PI * 0.5f;
+            filling.rotation = MathHelper.PiOver2;
             border.rotation = filling.rotation;
 
         }
@@ -146,7 +146,7 @@ namespace GameLib.ClassFiles
             float percentage = curValue / maxValue;
             w = Stuff.Lerp(w, 200 * percentage, 0.1f);
             filling.source.Width = (int)w;
-            filling.color = new Color((int)(byte)((1 - percentage) * 255), (int)(byte)(percentage * 255), 0);
+            filling.color = new Color((byte)((1 - percentage) * 255), (byte)(percentage * 255), 0);
         }
 
         public void Draw(SpriteBatch spriteBatch, Vector2 position)
