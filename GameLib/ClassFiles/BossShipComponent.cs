@@ -6,7 +6,7 @@ namespace GameLib.ClassFiles
 {
     /// <summary>
     /// Boss piece chained to an owner. The root, with a null owner, uses position. Others use
-    /// testPos, which eases toward the owner's position plus the scaled offset.
+    /// followPosition, which eases toward the owner's position plus the scaled offset.
     /// </summary>
     public class BossShipComponent : GameObjectBase
     {
@@ -19,11 +19,11 @@ namespace GameLib.ClassFiles
         {
             get
             {
-                return owner == null ? position : testPos;
+                return owner == null ? position : followPosition;
             }
         }
 
-        Vector2 testPos;
+        Vector2 followPosition;
 
         public BossShipComponent(BossShipComponent owner, Vector2 offset, int spriteY, bool mirrored)
         {
@@ -35,7 +35,7 @@ namespace GameLib.ClassFiles
             type = ObjectType.BossShip;
             healthBar = new HealthBar(this);
             // Children start at the top centre of the screen and ease out to their slots.
-            testPos = new Vector2(Stuff.resolution.X / 2.0f, Stuff.resolution.Y * 0.3f);
+            followPosition = new Vector2(Stuff.resolution.X / 2.0f, Stuff.resolution.Y * 0.3f);
         }
 
         public override void Update(float elaps)
@@ -51,13 +51,13 @@ namespace GameLib.ClassFiles
             healthBar.Update(elaps);
 
             // Moves 30% of the way each frame, so motion lags along the chain.
-            if (owner != null) testPos = Stuff.Lerp(testPos, owner.ActualPosition + (positionOffset * sprite.scale), 0.3f);
+            if (owner != null) followPosition = Stuff.Lerp(followPosition, owner.ActualPosition + (positionOffset * sprite.scale), 0.3f);
 
             // During Curl, every piece is pulled toward the boss centre.
             if (BossShip.Curl)
             {
                 
-              testPos = Stuff.Lerp(testPos, BossShip.Position, 0.2f);
+              followPosition = Stuff.Lerp(followPosition, BossShip.Position, 0.2f);
             }
         }
 
